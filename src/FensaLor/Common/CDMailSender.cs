@@ -73,6 +73,7 @@ namespace FensaLor.Common
             }
             
             var userState = string.Empty;
+            smtpClient.SendCompleted += SendCompletedCallback;
             smtpClient.SendAsync(mailMessage, userState);
         }
 
