@@ -31,7 +31,7 @@ namespace Common
         }
 
         /// <summary>
-        /// Returns the bytes of the text in the given encoding.
+        /// Returns the bytes, in the given encoding, of the text's Base64.
         /// </summary>
         /// <param name="text"></param>
         /// <param name="encoding">by default UTF8</param>
@@ -43,8 +43,7 @@ namespace Common
                 return null;
             }
             encoding = encoding ?? Encoding.UTF8;
-            // No Base64 step is applied; the result is the plain encoded bytes.
-            return encoding.GetBytes(text);
+            return encoding.GetBytes(text.EncodeBase64(encoding));
         }
         
         public static string DecodeBase64(this string encodedText, Encoding encoding = null)

@@ -3,7 +3,9 @@
  * channel, inspector, credentials and SOAP logger.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
@@ -12,9 +14,23 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using FensaLor.Common.WebService;
 using Xunit;
+using Xunit.Abstractions;
+
+// Under Mono, the first ASMX client call puts System.Web's configuration in place of the
+// App.config for the rest of the process, so these tests run alone and after all the others.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("FensaLor.Common.Tests.WebServiceTestsLast", "FensaLor.Common.Tests")]
 
 namespace FensaLor.Common.Tests
 {
+    public class WebServiceTestsLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName.Contains(nameof(WebServiceTests)));
+        }
+    }
+
     [ServiceContract]
     public interface IEcho
     {

@@ -177,12 +177,14 @@ namespace FensaLor.Common
                         {
                             if (item == null) continue;
                             valueToReturn = GetFirstValueByPropertyNameAndParentType(item, propertyName, objectName);
+                            if (!string.IsNullOrEmpty(valueToReturn)) return valueToReturn;
                         }
 
                     }
                     else if (val1 != null)
                     {
                         valueToReturn = GetFirstValueByPropertyNameAndParentType(val1, propertyName, objectName);
+                        if (!string.IsNullOrEmpty(valueToReturn)) return valueToReturn;
                     }
                 }
             }
@@ -322,8 +324,7 @@ namespace FensaLor.Common
             var entryResult = string.Empty;
             if (entry.HasValue)
             {
-                var numberProvider = System.Globalization.CultureInfo.GetCultureInfo(culture).NumberFormat;
-                entryResult = entry.Value.ToString("N", numberProvider);
+                entryResult = entry.Value.ToCultureDecimalRounded(nbDecimal, culture);
             }
             return entryResult;
         }

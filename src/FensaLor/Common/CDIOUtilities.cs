@@ -23,7 +23,7 @@ namespace FensaLor.Common
                     Array.ForEach(day.GetFiles().ToArray(), file => file.Delete());
                 }
                 Array.ForEach(daysToRemove, directory => directory.Delete());
-                Array.ForEach(months, directory => directory.Delete());
+                Array.ForEach(months.Where(month => !month.GetFileSystemInfos().Any()).ToArray(), directory => directory.Delete());
             }
         }
 
