@@ -125,7 +125,14 @@ namespace FensaLor.Common.Tests
             {
                 Assert.Equal("D", WoSerializer.DeserializeXml<Addr>(stream).Code);
             }
-            Assert.Equal("D", WoSerializer.DeserializeXml<Addr>(file).Code);
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Equal("D", WoSerializer.DeserializeXml<Addr>(file).Code);
+            }
+            var unicodeFile = Path.Combine(_folder, "unicode.xml");
+            WoSerializer.SerializeXml(new Addr { Code = "U" }, unicodeFile, null, null, System.Text.Encoding.Unicode);
+            Assert.Equal(new byte[] { 0xFF, 0xFE }, File.ReadAllBytes(unicodeFile).Take(2));
+            Assert.Equal("U", WoSerializer.DeserializeXml<Addr>(unicodeFile).Code);
             Assert.Null(WoSerializer.DeserializeXml<Addr>(Path.Combine(_folder, "missing.xml")));
             File.WriteAllText(file, "not xml");
             Assert.Throws<CDDeserializeException>(() => WoSerializer.DeserializeXml<Addr>(file));

@@ -115,6 +115,10 @@ namespace FensaLor.Common.Tests
             Assert.Equal("O1", found.Single().ROPV_PropertyValue);
             Assert.True(found.AllCompleted());
             Assert.Null(shipment.FindAllPropertyValueNameSetByPropertyNameSetAndParentType(null, "Addr"));
+            var both = new[] { new CDPropertyValueName { ROPV_PropertyName = "Code", ROPV_PropertyValue = "L1" }, new CDPropertyValueName { ROPV_PropertyName = "Code", ROPV_PropertyValue = "M1" } };
+            Assert.Equal(new[] { "L1", "M1" }, shipment.FindAllPropertyValueNameSetByPropertyNameSetAndParentType(both, "Addr").Select(p => p.ROPV_PropertyValue));
+            Assert.Equal(string.Empty, new Addr().GetFirstValueByPropertyNameAndParentType("Code", "Addr"));
+            Assert.Single(new Addr().FindAllPropertyValueNameSetByPropertyNameSetAndParentType(new[] { new CDPropertyValueName { ROPV_PropertyName = "Code" } }, "Addr"));
             Assert.False(new[] { new CDPropertyValueName() }.AllCompleted());
         }
 
@@ -136,9 +140,11 @@ namespace FensaLor.Common.Tests
             Assert.Equal(DateTime.MinValue, CDExtension.ConvertLaraStringToDateTime(string.Empty));
             Assert.True("42".IsPositiveNumerical());
             Assert.False("abc".IsPositiveNumerical());
+            Assert.False("-5".IsPositiveNumerical());
+            Assert.False("1a".IsPositiveNumerical());
             Assert.False(string.Empty.IsPositiveNumerical());
             Assert.Equal("abc1", "a-b c!1".GetStringWithoutSpecialChar());
-            Assert.Equal("ab-É", "ab-é".ToUpperCustomized());
+            Assert.Equal("AB-é", "ab-é".ToUpperCustomized());
             Assert.Null(string.Empty.ToUpperCustomized());
 
             var rounded = 1234.5678m.ToCultureDecimalRounded(3, "fr-FR");

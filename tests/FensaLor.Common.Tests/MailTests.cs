@@ -125,6 +125,7 @@ namespace FensaLor.Common.Tests
 
             Assert.Equal("Dear Ann, order R42", CDMailSender.CreateBody(args, xml, xslt, Path.Combine(folder, "out.txt")));
             Assert.Equal("<order><ref>R42</ref></order>", CDMailSender.CreateBody(null, xml, null, Path.Combine(folder, "copy.xml")));
+            Assert.Equal("<order><ref>R42</ref></order>", CDMailSender.CreateBody(null, xml, null, Path.Combine(folder, "copy.xml")));
         }
     }
 }

@@ -8,9 +8,11 @@ namespace FensaLor.Common
     {
         public static void WriteEventLog(string source, string entry)
         {
-            EventLog evtLog = new EventLog();
-            evtLog.Source = source;
-            evtLog.WriteEntry(entry);
+            using (EventLog evtLog = new EventLog())
+            {
+                evtLog.Source = source;
+                evtLog.WriteEntry(entry);
+            }
         }
 
         public static void WriteExceptionLog(Exception ex, string logPathFile)

@@ -13,7 +13,7 @@ namespace FensaLor.Common
     public static class CDExtension
     {
         private const string _withoutSpecialCharRegexString = @"[^a-zA-Z0-9]";
-        private const string _numericalPositiveRegexString = @"[0-9]+";
+        private const string _numericalPositiveRegexString = @"^[0-9]+$";
         public static IEnumerable<TSource> WhereIf<TSource>(this IEnumerable<TSource> source, bool condition, Func<TSource, bool> predicate)
         {
             return condition ? source.Where(predicate) : source;
@@ -82,7 +82,6 @@ namespace FensaLor.Common
             }
 
             var i = 0;
-            var j = 0;
             var propertyValueNameToSetReturn = new List<CDPropertyValueName>();
             var properties = obj.GetType().GetProperties();
             var compareObjectName = obj.GetType().Name;
@@ -90,6 +89,7 @@ namespace FensaLor.Common
             while (i < count)
             { 
                 var propertyValueNameRef = propertyValueNameRefSet[i];
+                var j = 0;
 
                 while (j < properties.Length && !propertyValueNameRef.HasMatched)
                 {
@@ -107,7 +107,7 @@ namespace FensaLor.Common
                         {
                             HasMatched = true,
                             ROPV_PropertyName = propertyValueNameRef.ROPV_PropertyName,
-                            ROPV_PropertyValue = val1.ToString()
+                            ROPV_PropertyValue = val1 == null ? string.Empty : val1.ToString()
                         });
                         break;
                     }
@@ -119,7 +119,7 @@ namespace FensaLor.Common
                             foreach (var item in (IList)val1)
                             {
                                 if (item == null) continue;
-                                var res = FindAllPropertyValueNameSetByPropertyNameSetAndParentType(item, propertyValueNameRefSet, objectName);
+                                var res = FindAllPropertyValueNameSetByPropertyNameSetAndParentType(item, new[] { propertyValueNameRef }, objectName);
                                 if (res.Any())
                                 {
                                     propertyValueNameToSetReturn.AddRange(res.ToList());
@@ -129,7 +129,7 @@ namespace FensaLor.Common
                         }
                         else if (val1 != null)
                         {
-                            var res = FindAllPropertyValueNameSetByPropertyNameSetAndParentType(val1, propertyValueNameRefSet, objectName);
+                            var res = FindAllPropertyValueNameSetByPropertyNameSetAndParentType(val1, new[] { propertyValueNameRef }, objectName);
                             if (res.Any())
                             {
                                 propertyValueNameToSetReturn.AddRange(res.ToList());
@@ -166,7 +166,7 @@ namespace FensaLor.Common
                 if (currenPropertyInfo.Name == propertyName && compareObjectName == objectName)
                 {
 
-                    return val1.ToString();
+                    return val1 == null ? string.Empty : val1.ToString();
                 }
 
                 if (currenPropertyInfo.PropertyType.IsClass && !currenPropertyInfo.PropertyType.IsAssignableFrom(typeof(string)))
@@ -286,7 +286,7 @@ namespace FensaLor.Common
             for (int i = 0; i < entry.Length; i++)
             {
                 var currentChar = entry[i].ToString();
-                if (regexWithoutSpecialChraracter.IsMatch(currentChar))
+                if (!regexWithoutSpecialChraracter.IsMatch(currentChar))
                 {
                     toUpperResult = toUpperResult + currentChar.ToUpper();
                 }

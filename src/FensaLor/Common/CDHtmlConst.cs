@@ -11,8 +11,8 @@ namespace FensaLor.Common
         public const string ThBlue = "<th bgcolor=\"#72A6C8\">";
         public const string TrBlue = "<tr bgcolor=\"#72A6C8\">";
         public const string Tr = "<tr>";
-        public const string TrCenter = "</tr align= \"center\">";
-        public const string TdCenter = "</td align= \"center\">";
+        public const string TrCenter = "<tr align= \"center\">";
+        public const string TdCenter = "<td align= \"center\">";
         public const string TrRed = "<tr bgcolor=\"#9A5F5B\">";
         public const string TrGreen = "<tr bgcolor=\"#B3FCA4\">";
         public const string TrEnd = "</tr>";

@@ -147,7 +147,7 @@ namespace FensaLor.Common
         }
         public static Stream GetFileAsStream(string fileName)
         {
-            return new FileStream(fileName, FileMode.Open);
+            return new FileStream(fileName, FileMode.Open, FileAccess.Read);
 
         }
         
@@ -164,13 +164,13 @@ namespace FensaLor.Common
         public static bool IsXmlExtension(string streamPath)
         {
             var fileInfo = new FileInfo(streamPath);
-            return fileInfo.Exists && fileInfo.Extension == ".xml";
+            return fileInfo.Exists && string.Equals(fileInfo.Extension, ".xml", StringComparison.OrdinalIgnoreCase);
         }
 
         public static bool IsPdfExtension(string streamPath)
         {
             var fileInfo = new FileInfo(streamPath);
-            return fileInfo.Exists && fileInfo.Extension == ".pdf";
+            return fileInfo.Exists && string.Equals(fileInfo.Extension, ".pdf", StringComparison.OrdinalIgnoreCase);
         }
 
         public static string GetUniqueFullFilePath(string path, FileInfo fileInfo, string extension,string prefixFileValue)
@@ -223,6 +223,7 @@ namespace FensaLor.Common
 
             process.Start();
             process.WaitForExit();
+            process.Dispose();
         }
 
         private static string QuoteArgument(string value)

@@ -29,7 +29,7 @@ namespace FensaLor.Common
             else
             {
                 var fileInfoOfxslFilePath = new FileInfo(inputXmlFilePath);
-                fileInfoOfxslFilePath.CopyTo(outputFilePath);
+                fileInfoOfxslFilePath.CopyTo(outputFilePath, true);
             }
 
             using (var body2 = new StreamReader(outputFilePath))
@@ -74,6 +74,7 @@ namespace FensaLor.Common
             
             var userState = string.Empty;
             smtpClient.SendCompleted += SendCompletedCallback;
+            smtpClient.SendCompleted += (sender, e) => { mailMessage.Dispose(); smtpClient.Dispose(); };
             smtpClient.SendAsync(mailMessage, userState);
         }
 
@@ -107,7 +108,11 @@ namespace FensaLor.Common
                 }
             }
 
-            smtpClient.Send(mailMessage);
+            using (smtpClient)
+            using (mailMessage)
+            {
+                smtpClient.Send(mailMessage);
+            }
 
         }
 

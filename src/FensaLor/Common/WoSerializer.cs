@@ -90,10 +90,8 @@ namespace FensaLor.Common
             // A missing file yields null instead of an exception.
             if (new FileInfo(streamFilePath).Exists)
             {
-                // FileMode.Open without an access argument asks for read and write access, so a
-                // read-only file fails here; that failure is not wrapped, since it happens before
-                // the try.
-                using (var stream = new FileStream(streamFilePath, FileMode.Open))
+                // A failure to open the file is not wrapped, since it happens before the try.
+                using (var stream = new FileStream(streamFilePath, FileMode.Open, FileAccess.Read))
                 {
                     try
                     {
@@ -143,10 +141,10 @@ namespace FensaLor.Common
                 fileInfo.Delete();
             }
 
-            var stream = new FileStream(xmlFilePath, FileMode.Create);
             var serializer = new XmlSerializer(typeof(T));
+            var stream = new FileStream(xmlFilePath, FileMode.Create);
 
-            using (var sw = new StreamWriter(stream, Encoding.UTF8))
+            using (var sw = new StreamWriter(stream, encoding ?? Encoding.UTF8))
             {
                 // The prefix is declared only when both name and URI are given; otherwise the
                 // serializer's default namespace declarations apply.
