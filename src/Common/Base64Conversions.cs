@@ -4,7 +4,6 @@
  */
 using System;
 using System.Text;
-using System.Security.Cryptography;
 
 namespace Common
 {

@@ -1,5 +1,3 @@
-using System;
-
 namespace FensaLor.Common
 {
     public class CDAR077Const

@@ -6,7 +6,6 @@ namespace FensaLor.Common
     using System.IO;
     using System.Linq;
     using System.Reflection;
-    using System.Security.Cryptography;
     using System.Text;
     using System.Text.RegularExpressions;
 

@@ -2,15 +2,8 @@
  * Marks an ASP.NET web method so that the SOAP stack runs the CDSoapMessageLogger extension type
  * for it, and carries a priority and a log file path for that extension.
  */
-using System;
 using System.Web.Services.Protocols;
-using FensaLor.Common;
 using FensaLor.Common.WebService;
-using System.Xml.Serialization;
-using System.ServiceModel.Dispatcher;
-using System.ServiceModel.Description;
-using System.ServiceModel.Channels;
-using System.Security.Cryptography;
 
 namespace FensaLor.Common
 {

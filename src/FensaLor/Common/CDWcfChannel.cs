@@ -4,7 +4,6 @@
  * CDInspectorBehavior on the factory's endpoint, copy it onto the factory and return it.
  */
 using System;
-using System.ServiceModel;
 using FensaLor.Common.WebService;
 
 namespace FensaLor.Common
