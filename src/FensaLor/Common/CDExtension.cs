@@ -27,27 +27,27 @@ namespace FensaLor.Common
                         propertyInfo,
                         val1 = propertyInfo.GetValue(obj, null)
                     })
-                    .Select(transparentIdentifier0 => new
+                    .Select(withValue1 => new
                     {
-                        transparentIdentifier0,
-                        val2 = transparentIdentifier0.propertyInfo.GetValue(obj2, null)
+                        withValue1,
+                        val2 = withValue1.propertyInfo.GetValue(obj2, null)
                     })
-                    .Where(transparentIdentifier1 => transparentIdentifier1.transparentIdentifier0.val1 != null &&
-                                                     transparentIdentifier1.val2 != null &&
-                                                     transparentIdentifier1.transparentIdentifier0.val1.ToString() != transparentIdentifier1.val2.ToString() &&
-                                                     ((propertyNameToExcludeSet == null) || (!propertyNameToExcludeSet.Contains(transparentIdentifier1.transparentIdentifier0.propertyInfo.Name))))
-                    .Select(transparentIdentifier1 => transparentIdentifier1.transparentIdentifier0.propertyInfo.Name).ToList();
+                    .Where(withValues => withValues.withValue1.val1 != null &&
+                                         withValues.val2 != null &&
+                                         withValues.withValue1.val1.ToString() != withValues.val2.ToString() &&
+                                         ((propertyNameToExcludeSet == null) || (!propertyNameToExcludeSet.Contains(withValues.withValue1.propertyInfo.Name))))
+                    .Select(withValues => withValues.withValue1.propertyInfo.Name).ToList();
         }
 
         public static IEnumerable<string> CompareAllObjectProperties<T>(this T obj, T obj2, List<string> propertyNameToExcludeSet, List<string> propertyNameToCompareSet = null) where T : class
         {
-            var t = typeof(T)
+            var properties = typeof(T)
                  .GetProperties();
 
 
             var differencesPropertyNameSet = new List<string>();
 
-            foreach (var propertyInfo in t)
+            foreach (var propertyInfo in properties)
             {
                 if (propertyNameToExcludeSet == null || !propertyNameToExcludeSet.Contains(propertyInfo.Name))
                 {
@@ -93,13 +93,13 @@ namespace FensaLor.Common
                 while (j < properties.Length && !propertyValueNameRef.HasMatched)
                 {
 
-                    var currenPropertyInfo = properties[j];
+                    var currentPropertyInfo = properties[j];
                     j++;
-                    if (currenPropertyInfo == null) continue;
+                    if (currentPropertyInfo == null) continue;
 
-                    var val1 = currenPropertyInfo.GetValue(obj, null);
+                    var val1 = currentPropertyInfo.GetValue(obj, null);
 
-                    if (currenPropertyInfo.Name == propertyValueNameRef.ROPV_PropertyName && val1 as string == propertyValueNameRef.ROPV_PropertyValue && compareObjectName == objectName)
+                    if (currentPropertyInfo.Name == propertyValueNameRef.ROPV_PropertyName && val1 as string == propertyValueNameRef.ROPV_PropertyValue && compareObjectName == objectName)
                     {
 
                         propertyValueNameToSetReturn.Add(new CDPropertyValueName()
@@ -111,7 +111,7 @@ namespace FensaLor.Common
                         break;
                     }
 
-                    if (currenPropertyInfo.PropertyType.IsClass && !currenPropertyInfo.PropertyType.IsAssignableFrom(typeof(string)))
+                    if (currentPropertyInfo.PropertyType.IsClass && !currentPropertyInfo.PropertyType.IsAssignableFrom(typeof(string)))
                     {
                         if (val1 is IList)
                         {
@@ -156,19 +156,19 @@ namespace FensaLor.Common
             while (j < properties.Length)
             {
 
-                var currenPropertyInfo = properties[j];
+                var currentPropertyInfo = properties[j];
                 j++;
-                if (currenPropertyInfo == null) continue;
+                if (currentPropertyInfo == null) continue;
 
-                var val1 = currenPropertyInfo.GetValue(obj, null);
+                var val1 = currentPropertyInfo.GetValue(obj, null);
 
-                if (currenPropertyInfo.Name == propertyName && compareObjectName == objectName)
+                if (currentPropertyInfo.Name == propertyName && compareObjectName == objectName)
                 {
 
                     return val1 == null ? string.Empty : val1.ToString();
                 }
 
-                if (currenPropertyInfo.PropertyType.IsClass && !currenPropertyInfo.PropertyType.IsAssignableFrom(typeof(string)))
+                if (currentPropertyInfo.PropertyType.IsClass && !currentPropertyInfo.PropertyType.IsAssignableFrom(typeof(string)))
                 {
                     if (val1 is IList)
                     {
@@ -281,11 +281,11 @@ namespace FensaLor.Common
         {
             if (string.IsNullOrEmpty(entry)) return null;
             var toUpperResult = string.Empty;
-            var regexWithoutSpecialChraracter = new Regex(_withoutSpecialCharRegexString);
+            var regexWithoutSpecialCharacter = new Regex(_withoutSpecialCharRegexString);
             for (int i = 0; i < entry.Length; i++)
             {
                 var currentChar = entry[i].ToString();
-                if (!regexWithoutSpecialChraracter.IsMatch(currentChar))
+                if (!regexWithoutSpecialCharacter.IsMatch(currentChar))
                 {
                     toUpperResult = toUpperResult + currentChar.ToUpper();
                 }
