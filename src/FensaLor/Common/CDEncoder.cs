@@ -145,16 +145,16 @@ namespace FensaLor.Common
 
         public static string MD5Hash(string text)
         {
-            MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
-            x.ComputeHash(Encoding.ASCII.GetBytes(text));
-            byte[] bs = x.Hash;
-            var s = new StringBuilder();
-            foreach (byte b in bs)
+            MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+            md5.ComputeHash(Encoding.ASCII.GetBytes(text));
+            byte[] hash = md5.Hash;
+            var hexText = new StringBuilder();
+            foreach (byte b in hash)
             {
-                s.Append(b.ToString("x2"));
+                hexText.Append(b.ToString("x2"));
             }
 
-            return s.ToString();
+            return hexText.ToString();
         }
     }
 }

@@ -28,13 +28,13 @@ namespace FensaLor.Common
             }
             else
             {
-                var fileInfoOfxslFilePath = new FileInfo(inputXmlFilePath);
-                fileInfoOfxslFilePath.CopyTo(outputFilePath, true);
+                var inputFileInfo = new FileInfo(inputXmlFilePath);
+                inputFileInfo.CopyTo(outputFilePath, true);
             }
 
-            using (var body2 = new StreamReader(outputFilePath))
+            using (var reader = new StreamReader(outputFilePath))
             {
-                body = body2.ReadToEnd();
+                body = reader.ReadToEnd();
             }
             return body;
         }

@@ -140,7 +140,7 @@ namespace FensaLor.Common
                 // The query is lazy and reads the list of the instance cached at call time;
                 // entries whose SendingDate is null or empty count as pending. Null, not an empty
                 // sequence, comes back when nothing is loaded.
-                result = archiver.NotifyEmailSet.Where(notifyEmailit => string.IsNullOrEmpty(notifyEmailit.SendingDate));
+                result = archiver.NotifyEmailSet.Where(notifyEmail => string.IsNullOrEmpty(notifyEmail.SendingDate));
             }
 
             return result;
@@ -148,7 +148,7 @@ namespace FensaLor.Common
 
         public void Add(IEnumerable<string> fileToSendList)
         {
-            var templateCache = Archiver/* the property getter loads the archive when needed*/;
+            var archiver = Archiver/* the property getter loads the archive when needed*/;
 
             // Keeps only paths whose directory exactly equals one of the scanned folders, compared
             // as case-sensitive strings. With folder C:\Out, the file C:\Out\a.pdf passes, but
@@ -179,7 +179,7 @@ namespace FensaLor.Common
 
         public void UpdateSendingDate(IEnumerable<CDNotifyEmail> list)
         {
-            CDNotifyEmailArchiver templateCache = Archiver;
+            CDNotifyEmailArchiver archiver = Archiver;
             // Short date in the current culture, so the stored text follows the machine's date
             // format.
             var date = DateTime.Now.ToShortDateString();
@@ -188,7 +188,7 @@ namespace FensaLor.Common
             // LoadEmailsToSend call still update the freshly loaded copy; Pks not in the archive
             // are ignored.
             Array.ForEach(
-                          templateCache.NotifyEmailSet.Where(n => 
+                          archiver.NotifyEmailSet.Where(n => 
                                                       list.Select(l => l.Pk).Contains(n.Pk)
 
                                                       ).ToArray(),

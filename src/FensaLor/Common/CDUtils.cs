@@ -15,15 +15,15 @@ namespace FensaLor.Common
             var result = new Dictionary<string, string>();
             // A missing section, or one whose handler returns something other than a
             // NameValueCollection, yields an empty dictionary.
-            var template = ConfigurationManager.GetSection(customSectionName) as NameValueCollection;
+            var section = ConfigurationManager.GetSection(customSectionName) as NameValueCollection;
 
-            if (template != null)
+            if (section != null)
             {
-                foreach (var key in template.AllKeys)
+                foreach (var key in section.AllKeys)
                 {
                     // AllKeys holds no duplicates, so Add never collides; a key listed several
                     // times comes back as its values joined with commas.
-                    result.Add(key, template[key]);
+                    result.Add(key, section[key]);
                 }
             }
             return result;
