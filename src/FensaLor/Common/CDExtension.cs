@@ -192,8 +192,7 @@ namespace FensaLor.Common
 
         public static string ToNoteText()
         {
-            string toReturn = "Original Request: " + Environment.NewLine;
-            return toReturn;
+            return "Original Request: " + Environment.NewLine;
         }
 
         public static void CopyTo(this Stream input, Stream output)

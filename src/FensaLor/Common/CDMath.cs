@@ -31,7 +31,7 @@ namespace FensaLor.Common
         {
             if (string.IsNullOrEmpty(entry))
             {
-                return (double?)null;
+                return null;
             }
 
             // under the fr-FR culture the decimal point is turned into a comma
@@ -68,7 +68,7 @@ namespace FensaLor.Common
                     return Math.Pow(s1, s2);
                 }
             }
-            return (double?)null;
+            return null;
         }
     }
 }
